@@ -2,7 +2,6 @@
  * Declares the armytype enumeration, holding three members.
  */
 using Gecko;
-using Gecko.DOM;
 
 
 namespace geckoFXbrowser

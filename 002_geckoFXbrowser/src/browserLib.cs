@@ -11,7 +11,6 @@ using System;
 using System.Diagnostics;
 using System.Linq;
 using Gecko;
-using Gecko.DOM;
 using System.Windows.Forms;
 
 namespace geckoFXbrowser

@@ -1,5 +1,4 @@
 using Irony.Interpreter;
-using Irony.Interpreter.Ast;
 using myBuiltInMethod;
 using System.Windows.Forms;
 

@@ -607,9 +607,7 @@ namespace myBuiltInMethod
 
 			foreach (var node in ele.Parent.ChildNodes)
 			{
-				// Looks at each child's previous sibling, so the last child is never itself
-				// counted.
-				var childEle = node.PreviousSibling as GeckoElement;
+				var childEle = node as GeckoElement;
 
 				if (childEle != null && childEle.TagName.ToLower() == tagName)
 				{

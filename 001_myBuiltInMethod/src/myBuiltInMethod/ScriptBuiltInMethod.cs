@@ -301,9 +301,12 @@ namespace myBuiltInMethod
 
 		public object DicToarray(ScriptThread thread, object[] args)
         {
-			var ret = new Dictionary<string, object>();
-
-			return 0;
+			var ret = new List<object>();
+			foreach (System.Collections.DictionaryEntry entry in (System.Collections.IDictionary)args[0])
+			{
+				ret.Add(new object[] { entry.Key, entry.Value });
+			}
+			return ret.ToArray();
 		}
 
 	}
