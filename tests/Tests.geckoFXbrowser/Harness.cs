@@ -154,6 +154,23 @@ namespace Tests.geckoFXbrowser
             return path;
         }
 
+        /// <summary>
+        /// Runs a user's action, answering the dialogs it opens.
+        /// </summary>
+        public static Prompts Answer(Action action, params string[] answers)
+        {
+            using (var prompts = new Prompts(answers))
+            {
+                action();
+                return prompts;
+            }
+        }
+
+        public static void Choose(this Form form, params string[] path)
+        {
+            form.Menu(path).PerformClick();
+        }
+
         public static ToolStripMenuItem Menu(this Form form, params string[] path)
         {
             var items = form.Controls.OfType<MenuStrip>().Single().Items;
