@@ -28,6 +28,7 @@ namespace example
             Console.WriteLine("getClass + CreateInstance: " + browser.GetType().FullName);
 
             var web = new myBuiltInMethod.BrowserScriptInterfaces();
+            browser.Navigating += (s, e) => web.b_navigatingFired = true;
             web.InitWeblib(browser);
             web.Navigate(page);
             Console.WriteLine("getURL: " + web.getURL());
