@@ -2055,6 +2055,9 @@ namespace geckoFXbrowser
                 var menuitem = item.Value;
                 this.menuitemList.Add("コマンド\\" + menuitem.Text, menuitem);
             }
+            // The navi items are keyed the same way, as "navi\" plus their Text.
+            foreach (var item in this.getMenuItems(this.naviToolStripMenuItem))
+                this.menuitemList.Add("navi\\" + item.Value.Text, item.Value);
         }
 
         private void saveSettings()

@@ -96,16 +96,27 @@ namespace Tests.geckoFXbrowser
             Wait("listening");
         }
 
-        /// <summary>
-        /// The first log line that holds every part, waiting for it to arrive.
-        /// </summary>
+        public static int Count
+        {
+            get { lock (Log) return Log.Count; }
+        }
+
         public static string Wait(params string[] parts)
+        {
+            return Wait(0, parts);
+        }
+
+        /// <summary>
+        /// The first log line after the first <paramref name="skip"/> that holds every part,
+        /// waiting for it to arrive.
+        /// </summary>
+        public static string Wait(int skip, params string[] parts)
         {
             for (var i = 0; i < 200; i++)
             {
                 lock (Log)
                 {
-                    var line = Log.FirstOrDefault(l => l != null && parts.All(l.Contains));
+                    var line = Log.Skip(skip).FirstOrDefault(l => l != null && parts.All(l.Contains));
                     if (line != null)
                         return line;
                 }

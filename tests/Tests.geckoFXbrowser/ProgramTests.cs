@@ -403,16 +403,20 @@ namespace Tests.geckoFXbrowser
             {
                 form.Browser().Navigate(Ui.Page("start.html", "<p>start</p>"));
                 form.Press("記録");
+                form.Choose("navi", "信長TOP");
                 form.Choose("お気に入り", "folder", "page");
                 form.Choose("コマンド", "適当に先に進めるON");
                 form.Press("停止");
                 form.Choose("コマンド", "バッファクリア");
                 var record = form.Get<TextBox>("textBox_Record");
-                Assert.Equal("お気に入り\\folder\\page" + NL + "コマンド\\適当に先に進めるON" + NL, record.Text);
+                Assert.Equal("navi\\信長TOP" + NL + "お気に入り\\folder\\page" + NL + "コマンド\\適当に先に進めるON" + NL, record.Text);
 
                 form.Browser().GoBack();
+                form.Browser().GoBack();
                 form.Get<CheckBox>("checkBox_AutoClick_proceedButton").Checked = false;
+                var before = Site.Count;
                 form.Press("再生");
+                Site.Wait(before, "GET http://sp.pf.mbga.jp/12007002 ");
                 Assert.Equal(page, form.Browser().Url.LocalPath);
                 Assert.True(form.Get<CheckBox>("checkBox_AutoClick_proceedButton").Checked);
             }

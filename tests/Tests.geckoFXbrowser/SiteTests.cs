@@ -6,12 +6,6 @@ namespace Tests.geckoFXbrowser
 {
     public class SiteTests
     {
-        private static int LogCount()
-        {
-            lock (Site.Log)
-                return Site.Log.Count;
-        }
-
         [Fact]
         public void SwitchingAccountLogsInWithoutTheEarlierCookieAndOpensTheGame()
         {
@@ -26,7 +20,7 @@ namespace Tests.geckoFXbrowser
                 Site.Wait("GET http://sp.mbga.jp/_my0?_from=globalfooter", "Cookie=session=user1");
 
                 form.Get<CheckBox>("checkBox_login_Nobu").Checked = false;
-                var before = LogCount();
+                var before = Site.Count;
                 form.Choose("ID切り替え", "two");
                 Site.Wait("login_id=user2&login_pw=pass2");
                 string[] requests;
