@@ -46,7 +46,10 @@ namespace geckoFXbrowser {
 			// takes it out of result's collection.
 			var foomis = new ToolStripItem[result.DropDownItems.Count];
 			result.DropDownItems.CopyTo(foomis, 0);
+			var olds = new ToolStripItem[targetRootMenuItem.DropDownItems.Count];
+			targetRootMenuItem.DropDownItems.CopyTo(olds, 0);
 			targetRootMenuItem.DropDownItems.Clear();
+			foreach (var old in olds) old.Dispose();
 			targetRootMenuItem.DropDownItems.AddRange(foomis);
 		}
 		public void GeneralEventHandler(object o, EventArgs e) {

@@ -1949,9 +1949,9 @@ namespace geckoFXbrowser
                 string subcmd = "";
                 // cmd is the text before the first "(", and the argument lies between that and the
                 // last ")". "clickXPATH(//div[2]/a)" gives cmd "clickXPATH" and subcmd
-                // "//div[2]/a". A line starting with "(" or lacking either parenthesis is used
-                // whole as cmd.
-                if (item.IndexOf("(") > 0 && item.IndexOf(")") > 0)
+                // "//div[2]/a". A line that is a menu path, starts with "(" or lacks either
+                // parenthesis is used whole as cmd.
+                if (item.IndexOf("(") > 0 && item.IndexOf(")") > 0 && !menuitemList.ContainsKey(item))
                 {
                     cmd = item.Substring(0, item.IndexOf("("));
                     subcmd = item.Substring(item.IndexOf("(")+1, item.LastIndexOf(")") - item.IndexOf("(") - 1);
@@ -2315,9 +2315,9 @@ namespace geckoFXbrowser
             foreach (var menuitem in menus)
             {
                 // Keys are the rootmenu text plus the path, matching getMenuFullpath. Keys already
-                // present from an earlier load keep their old item.
+                // present from an earlier load get the new item.
                 if (this.menuitemList.ContainsKey(rootmenu.Text + "\\" + menuitem.Key))
-                    continue;
+                    this.menuitemList.Remove(rootmenu.Text + "\\" + menuitem.Key);
                 menuitemList.Add(rootmenu.Text + "\\" + menuitem.Key, menuitem.Value);
             }
         }

@@ -102,9 +102,9 @@ namespace geckoFXbrowser
                 GeckoElement[] ges = web.Document.GetElements(XPATH).ToArray();
                 if ((ges != null) && (ges.Length > 0))
                 {
-                    // Each click waits on its own, but the flag is not cleared here, so a value
-                    // left true by an earlier navigation skips the first wait loop.
+                    // Each click clears the flag and waits on its own, as ClickXpath does.
                     foreach (GeckoElement ge in ges) {
+                        b_navigatingFired = false;
                         ge.Click();
                         BrowserWait();
                     }

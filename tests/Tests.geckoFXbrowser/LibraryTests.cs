@@ -36,6 +36,8 @@ namespace Tests.geckoFXbrowser
             var file = Path.Combine(Ui.PageDir, "builtin.txt");
             Directory.CreateDirectory(Ui.PageDir);
             Assert.Equal(true, builtIns.WriteFile(thread, new object[] { file, "a,b,c" }));
+            builtIns.WriteFile(thread, new object[] { file + "2", "合戦" });
+            Assert.Equal("合戦", builtIns.ReadFile(thread, new object[] { file + "2" }));
             var text = (string)builtIns.ReadFile(thread, new object[] { file });
             Assert.Equal(new[] { "a", "b", "c" }, builtIns.Split(thread, new object[] { text, "," }));
             Assert.Equal("b,c", builtIns.Substring(thread, new object[] { text, "2", "3" }));
@@ -137,6 +139,9 @@ namespace Tests.geckoFXbrowser
             Assert.True(web.ClickXpath("//a", -1));
             Assert.Equal(before + 3, web.browserInstance.History.Count);
             Assert.EndsWith("a3.html", web.getURL());
+            web = Web("<div>1</div><div>2</div>");
+            web.ClickXpath("//div", -1);
+            Assert.False(web.b_navigatingFired);
         }
 
         [Fact]

@@ -86,6 +86,12 @@ namespace Tests.geckoFXbrowser
                 Assert.Equal(new[] { "このページを追加", "お気に入り編集", "", "top" },
                     form.Menu("お気に入り").DropDownItems.Cast<ToolStripItem>().Select(i => i.Text));
                 Assert.Equal("http://y/", form.Menu("お気に入り", "top").Tag);
+
+                var page = Ui.Page("edited.html", "<p>edited</p>");
+                Ui.Answer(() => form.Choose("お気に入り", "お気に入り編集"), "top\t" + page + NL);
+                form.Get<TextBox>("textBox_Record").Text = "お気に入り\\top";
+                form.Press("再生");
+                Assert.Equal(page, form.Browser().Url.LocalPath);
             }
         }
 

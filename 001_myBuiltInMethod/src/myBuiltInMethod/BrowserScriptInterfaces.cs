@@ -247,6 +247,7 @@ namespace myBuiltInMethod
 
 					foreach (var ele in eleList)
 					{
+						b_navigatingFired = false;
 						ele.Click();
 						// Waits after each click, so a click that navigates can leave later
 						// elements from the old page.

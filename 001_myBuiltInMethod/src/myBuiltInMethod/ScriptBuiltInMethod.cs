@@ -207,9 +207,7 @@ namespace myBuiltInMethod
             {
 				try
 				{
-					// Reads with the system ANSI code page, while WriteFile writes UTF-8, so a
-					// round trip can change non-ASCII text.
-					retVal = File.ReadAllText(file, Encoding.Default);
+					retVal = File.ReadAllText(file, Encoding.UTF8);
 				}
 				catch (Exception e) {
 					MessageBox.Show("ファイル読み込み失敗しました。" + Environment.NewLine  + e.Message);
