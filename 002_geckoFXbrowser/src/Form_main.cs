@@ -2316,9 +2316,7 @@ namespace geckoFXbrowser
             {
                 // Keys are the rootmenu text plus the path, matching getMenuFullpath. Keys already
                 // present from an earlier load get the new item.
-                if (this.menuitemList.ContainsKey(rootmenu.Text + "\\" + menuitem.Key))
-                    this.menuitemList.Remove(rootmenu.Text + "\\" + menuitem.Key);
-                menuitemList.Add(rootmenu.Text + "\\" + menuitem.Key, menuitem.Value);
+                menuitemList[rootmenu.Text + "\\" + menuitem.Key] = menuitem.Value;
             }
         }
     }
