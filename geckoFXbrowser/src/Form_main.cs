@@ -1235,13 +1235,13 @@ namespace geckoFXbrowser
         }
 
         /// <summary>
-        /// Switches account. Tag is id&lt;TAB&gt;password from the ID file, so aa[0] is the login
-        /// id and aa[1] the password. Cookies are deleted first to drop the previous session; a
-        /// failure there is only logged, and the login continues.
+        /// Switches account. Tag is id&lt;TAB&gt;password from the ID file, so account[0] is the
+        /// login id and account[1] the password. Cookies are deleted first to drop the previous
+        /// session; a failure there is only logged, and the login continues.
         /// </summary>
         private void MenuItem_IDchange_Click(object sender, EventArgs e)
         {
-            var aa = ((string)(((ToolStripItem)sender)).Tag).Split(delim);
+            var account = ((string)((ToolStripItem)sender).Tag).Split(delim);
             try
             {
                 Gecko.Xpcom.DeleteAllCookies();
@@ -1258,15 +1258,15 @@ namespace geckoFXbrowser
             // The login page fields are filled and the login button is clicked, with waits between
             // steps. From here on, the window title shows the account id.
             weblib.WaitAndNavigate(@"http://sp.mbga.jp/_my0?_from=globalfooter");
-            geckoWebBrowser1.Document.GetElementById("login_id").SetAttribute("value", aa[0]);
+            geckoWebBrowser1.Document.GetElementById("login_id").SetAttribute("value", account[0]);
 
 
             weblib.BrowserWait();
-            geckoWebBrowser1.Document.GetElementById("login_pw").SetAttribute("value", aa[1]);
+            geckoWebBrowser1.Document.GetElementById("login_pw").SetAttribute("value", account[1]);
 
             weblib.BrowserWait();
 
-            this.Text = "信長ブラウザー - " + aa[0];
+            this.Text = "信長ブラウザー - " + account[0];
 
             geckoWebBrowser1.Document.GetElementsByName("login")[0].Click();
             weblib.BrowserWait();
@@ -1412,9 +1412,9 @@ namespace geckoFXbrowser
         {
             // The dialog receives the favorites menu and the delimiter. On OK it has put the new
             // file text into editFavorites_data.
-            Form_EditFavorites test2 = new Form_EditFavorites(this.MenuItem_favorites, delim);
-            DialogResult res = test2.ShowDialog(this);
-            test2.Dispose();
+            Form_EditFavorites dialog = new Form_EditFavorites(this.MenuItem_favorites, delim);
+            DialogResult res = dialog.ShowDialog(this);
+            dialog.Dispose();
             if (res == DialogResult.OK)
             {
                 // The file is written first and then read back, so the rebuilt menu matches what
@@ -1472,12 +1472,12 @@ namespace geckoFXbrowser
         private void MenuItem_reg_XPATH_Click(object sender, EventArgs e)
         {
             var inputString = Microsoft.VisualBasic.Interaction.InputBox("タイトルを入力してください", "タイトル入力", "", -1, -1);
-            var input2 = Microsoft.VisualBasic.Interaction.InputBox("XPATHを入力してください。", "登録", XpathTestString, -1, -1);
-            var input3 = Microsoft.VisualBasic.Interaction.InputBox(
+            var inputXpath = Microsoft.VisualBasic.Interaction.InputBox("XPATHを入力してください。", "登録", XpathTestString, -1, -1);
+            var inputPosition = Microsoft.VisualBasic.Interaction.InputBox(
                 "位置指定を入力してください。マイナス指定時は、ヒット対象すべてクリック" + System.Environment.NewLine + "省略時は、0", "位置指定", "0", -1, -1);
 
             int skipnum = 0;
-            if (!(int.TryParse(input3, out skipnum)))
+            if (!(int.TryParse(inputPosition, out skipnum)))
             {
                 MessageBox.Show("スキップ指定が数字ではありません");
                 return;
@@ -1485,7 +1485,7 @@ namespace geckoFXbrowser
 
 
             var menu = new ToolStripMenuItem(inputString);
-            menu.Tag = input2 + delim + input3;
+            menu.Tag = inputXpath + delim + inputPosition;
             menu.Click += MenuItem_clickXpath_Click;
             this.MenuItem_clickXpath.DropDownItems.Add(menu);
 
@@ -1533,10 +1533,10 @@ namespace geckoFXbrowser
         private void MenuItem_regInfoXpath_Click(object sender, EventArgs e)
         {
             var inputString = Microsoft.VisualBasic.Interaction.InputBox("タイトルを入力してください", "タイトル入力", "", -1, -1);
-            var input2 = Microsoft.VisualBasic.Interaction.InputBox("XPATHを入力してください。", "登録", XpathTestString, -1, -1);
+            var inputXpath = Microsoft.VisualBasic.Interaction.InputBox("XPATHを入力してください。", "登録", XpathTestString, -1, -1);
 
             var menu = new ToolStripMenuItem(inputString);
-            menu.Tag = input2;
+            menu.Tag = inputXpath;
             this.MenuItem_Info.DropDownItems.Add(menu);
             menu.Click += MenuItem_Info_Click;
 
@@ -1586,8 +1586,8 @@ namespace geckoFXbrowser
 
         private void Record_MenuClicking( object sender)
         {
-            var aa=getMenuFullpath((ToolStripMenuItem)sender);
-            textBox_Record.Text += aa + System.Environment.NewLine;
+            var path=getMenuFullpath((ToolStripMenuItem)sender);
+            textBox_Record.Text += path + System.Environment.NewLine;
         }
 
         /// <summary>
@@ -1732,24 +1732,24 @@ namespace geckoFXbrowser
         /// Only this menu's own path is recorded. Recording is then paused so that the clicks
         /// browserLib makes are not added as extra clickXPATH lines, and on playback the whole
         /// sequence reruns from that one line. Needs a favorite whose path contains 応援要請新規投稿;
-        /// otherwise aa is null.
+        /// otherwise favorite is null.
         /// </summary>
         private void 応援要請合戦ToolStripMenuItem_Click(object sender, EventArgs e)
         {
             //ブクマに　応援要請新規投稿　追加する
-            var tempstate = b_NowRecording;
+            var wasRecording = b_NowRecording;
             if (b_NowRecording)
             {
                 this.Record_MenuClicking(sender);
                 b_NowRecording = false;
             }
 
-            var aa = this.findFavorite("応援要請新規投稿");
-            weblib.WaitAndNavigate(aa.Tag.ToString());
+            var favorite = this.findFavorite("応援要請新規投稿");
+            weblib.WaitAndNavigate(favorite.Tag.ToString());
             weblib.setTextcontents("/html/body/div[2]/div[3]/div/div[3]/form/dl/dd/textarea", "合戦応援お願いします。");
             weblib.ClickXpath("/html/body/div[2]/div[3]/div/div[3]/form/dl/input[6]", 0);
 
-            b_NowRecording = tempstate;
+            b_NowRecording = wasRecording;
         }
 
         /// <summary>
@@ -1758,19 +1758,19 @@ namespace geckoFXbrowser
         private void 応援要請内政ToolStripMenuItem_Click(object sender, EventArgs e)
         {
             //ブクマに　応援要請新規投稿　追加する
-            var tempstate = b_NowRecording;
+            var wasRecording = b_NowRecording;
             if (b_NowRecording)
             {
                 this.Record_MenuClicking(sender);
                 b_NowRecording = false;
             }
 
-            var aa = this.findFavorite("応援要請新規投稿");
-            weblib.WaitAndNavigate(aa.Tag.ToString());
+            var favorite = this.findFavorite("応援要請新規投稿");
+            weblib.WaitAndNavigate(favorite.Tag.ToString());
             weblib.setTextcontents("/html/body/div[2]/div[3]/div/div[3]/form/dl/dd/textarea", "内政応援お願いします。");
             weblib.ClickXpath("/html/body/div[2]/div[3]/div/div[3]/form/dl/input[6]", 0);
 
-            b_NowRecording = tempstate;
+            b_NowRecording = wasRecording;
         }
 
         /// <summary>
@@ -1795,7 +1795,7 @@ namespace geckoFXbrowser
             {
                 if (item.Contains(rootmenu) && item.Contains(MenuName))
                 {
-                    rtn = (ToolStripMenuItem)(menuitemList[item]);
+                    rtn = menuitemList[item];
                     break;
                 }
             }
@@ -1967,22 +1967,22 @@ namespace geckoFXbrowser
                 {
                     //メニューのクリック処理を実行
                     Debug.WriteLine(item);
-                    ToolStripMenuItem asdf = menuitemList[cmd];
+                    ToolStripMenuItem menuItem = menuitemList[cmd];
                     if (subcmd != "")
                     {
                         //xpath指定
-                        asdf.Tag = subcmd;
+                        menuItem.Tag = subcmd;
                     }
                     #region EventHandler
                     // The delegate from EventDatum is invoked directly, so it runs the same code
                     // as a user click. b_navigatingFired is cleared first so that a navigation
                     // started by the handler counts as new, and BrowserWait is called before the
                     // next line.
-                    var eventdata = EventDatum.GetEventHandler(asdf, "Click");
+                    var eventdata = EventDatum.GetEventHandler(menuItem, "Click");
                     if (eventdata != null)
                     {
                         weblib.b_navigatingFired = false;
-                        eventdata.DynamicInvoke(asdf, new EventArgs());
+                        eventdata.DynamicInvoke(menuItem, new EventArgs());
                     }
                     #endregion
                     Debug.WriteLine("Click....finished");
@@ -2045,11 +2045,10 @@ namespace geckoFXbrowser
 
 
             // コマンドメニュー登録
-            var dic = new Dictionary<string, ToolStripMenuItem>();
             // Command items are keyed as "コマンド\" plus their Text. This equals the path
             // getMenuFullpath records, because the command menu has a single level. Two items with
             // the same text would make Add throw.
-            dic = this.getMenuItems(this.コマンドToolStripMenuItem);
+            var dic = this.getMenuItems(this.コマンドToolStripMenuItem);
             foreach (var item in dic)
             {
                 var menuitem = item.Value;
@@ -2082,14 +2081,14 @@ namespace geckoFXbrowser
         private void LoadClickXPATH()
         {
             // Each line is title<TAB>xpath<TAB>position.
-            MakeMenu(settingpath + ClickXPATHFileName, MenuItem_clickXpath, MenuItem_clickXpath_click);
+            MakeMenu(settingpath + ClickXPATHFileName, MenuItem_clickXpath, MenuItem_loadedClickXpath_Click);
         }
 
 
         /// <summary>
         /// Parses the same way as MenuItem_clickXpath_Click; used for items loaded from file.
         /// </summary>
-        private void MenuItem_clickXpath_click(object sender, EventArgs e)
+        private void MenuItem_loadedClickXpath_Click(object sender, EventArgs e)
         {
 
             var tempStrings = ((ToolStripMenuItem)sender).Tag.ToString().Split(delim);
@@ -2109,15 +2108,15 @@ namespace geckoFXbrowser
         /// </summary>
         private void saveClickXPATH()
         {
-            var sb = "";
+            var text = "";
             foreach (ToolStripMenuItem temp in MenuItem_clickXpath.DropDownItems)
             {
                 if (temp.Tag == null)
                     continue;
-                sb += temp.Text + delim + temp.Tag.ToString() + System.Environment.NewLine;
+                text += temp.Text + delim + temp.Tag.ToString() + System.Environment.NewLine;
             }
 
-            System.IO.File.WriteAllText(settingpath + ClickXPATHFileName, sb, Encoding.Default);
+            System.IO.File.WriteAllText(settingpath + ClickXPATHFileName, text, Encoding.Default);
 
         }
 
@@ -2132,15 +2131,15 @@ namespace geckoFXbrowser
         /// </summary>
         private void saveInfoXPATH()
         {
-            var sb = "";
+            var text = "";
             foreach (ToolStripMenuItem temp in MenuItem_Info.DropDownItems)
             {
                 if (temp.Tag == null)
                     continue;
-                sb += temp.Text + delim + temp.Tag.ToString() + System.Environment.NewLine;
+                text += temp.Text + delim + temp.Tag.ToString() + System.Environment.NewLine;
             }
 
-            System.IO.File.WriteAllText(settingpath + InfoXPATHFileName, sb, Encoding.Default);
+            System.IO.File.WriteAllText(settingpath + InfoXPATHFileName, text, Encoding.Default);
         }
 
 
@@ -2171,8 +2170,7 @@ namespace geckoFXbrowser
             // Walks the whole favorites tree with full paths, skipping the two fixed items by
             // their text. Folders get an empty Tag, so they are written as "Folder<TAB>" and
             // MakeMenu reloads them as folders without a handler.
-            var dic = new Dictionary<string, ToolStripMenuItem>();
-            dic = this.getMenuItems(this.MenuItem_favorites);
+            var dic = this.getMenuItems(this.MenuItem_favorites);
             string rtn = "";
             foreach (var item in dic)
             {
