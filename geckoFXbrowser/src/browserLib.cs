@@ -151,7 +151,7 @@ namespace geckoFXbrowser
             {
                 ele.SetAttribute(attName, attVal);
             }
-            catch (Exception ex){}
+            catch (Exception) { }
         }
 
         /// <summary>
@@ -168,7 +168,7 @@ namespace geckoFXbrowser
                 GeckoElement ge = web.Document.GetElements(Xpath).ToArray()[0];
                 ge.SetAttribute(attName, attVal);
             }
-            catch (Exception ex) { }
+            catch (Exception) { }
         }
 
         /// <summary>
@@ -186,7 +186,7 @@ namespace geckoFXbrowser
                 GeckoElement ge = web.Document.GetElements(Xpath).ToArray()[0];
                 res = ge.GetAttribute(attName);
             }
-            catch (Exception ex) { }
+            catch (Exception) { }
             return res;
         }
 
@@ -204,7 +204,7 @@ namespace geckoFXbrowser
                 // children with a single text node.
                 ge.TextContent = textcontent;
             }
-            catch (Exception ex) { }
+            catch (Exception) { }
         }
 
         /// <summary>
@@ -220,7 +220,7 @@ namespace geckoFXbrowser
                 GeckoElement ge = web.Document.GetElements(Xpath).ToArray()[0];
                 res = ge.TextContent;
             }
-            catch (Exception ex) { }
+            catch (Exception) { }
             return res;
         }
 
