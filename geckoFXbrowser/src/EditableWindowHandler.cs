@@ -9,8 +9,8 @@ using System.Windows.Forms;
 namespace geckoFXbrowser {
 	// add user addedits start
 	public class EditableWindowHandler {
-		public EditableWindowHandler(ToolStripMenuItem targetRootMeniItem) {
-			targetRootMenuItem = targetRootMeniItem;
+		public EditableWindowHandler(ToolStripMenuItem targetRootMenuItem) {
+			this.targetRootMenuItem = targetRootMenuItem;
 		}
 		ToolStripMenuItem targetRootMenuItem;
 		/// <summary>
@@ -39,18 +39,17 @@ namespace geckoFXbrowser {
 			else {
 				myHandler = Handler;
 			}
-			var embe = new EditFavorite.menuMaker();
 			var arrayObjs =(object[])targetRootMenuItem.Tag;
-			var result = (new EditFavorite.menuMaker()).MakeMenu(arrayObjs, '\t', myHandler, "------");
+			var result = new EditFavorite.menuMaker().MakeMenu(arrayObjs, '\t', myHandler, "------");
 			// Items are copied to an array first, because adding a ToolStripItem to another menu
 			// takes it out of result's collection.
-			var foomis = new ToolStripItem[result.DropDownItems.Count];
-			result.DropDownItems.CopyTo(foomis, 0);
+			var newItems = new ToolStripItem[result.DropDownItems.Count];
+			result.DropDownItems.CopyTo(newItems, 0);
 			var olds = new ToolStripItem[targetRootMenuItem.DropDownItems.Count];
 			targetRootMenuItem.DropDownItems.CopyTo(olds, 0);
 			targetRootMenuItem.DropDownItems.Clear();
 			foreach (var old in olds) old.Dispose();
-			targetRootMenuItem.DropDownItems.AddRange(foomis);
+			targetRootMenuItem.DropDownItems.AddRange(newItems);
 		}
 		public void GeneralEventHandler(object o, EventArgs e) {
 			var s = o as ToolStripMenuItem;
