@@ -328,18 +328,18 @@ namespace myBuiltInMethod
 		[ExportMethod]
 		public void SetAttribute(object ele, string attName, string attVal)
 		{
-			var v = ele as GeckoElement;
-			if (v!=null)
+			var element = ele as GeckoElement;
+			if (element!=null)
 			{
-				this.SetAttribute(v, attName, attVal);
+				this.SetAttribute(element, attName, attVal);
 				
 			}
 			else
 			{
-				var v2 = ele as string;
-				if (v2 != null)
+				var xpath = ele as string;
+				if (xpath != null)
 				{
-					this.SetAttribute(v2, attName, attVal);
+					this.SetAttribute(xpath, attName, attVal);
 
 				}
 
@@ -379,17 +379,17 @@ namespace myBuiltInMethod
 		[ExportMethod]
 		public string GetAttribute(object ele, string attName)
 		{
-			var v = ele as GeckoElement;
-			if (v != null)
+			var element = ele as GeckoElement;
+			if (element != null)
 			{
-				return this.GetAttribute(v, attName);
+				return this.GetAttribute(element, attName);
 			}
 			else
 			{
-				var v2 = ele as string;
-				if (v2 != null)
+				var xpath = ele as string;
+				if (xpath != null)
 				{
-					return this.GetAttribute(v2, attName);
+					return this.GetAttribute(xpath, attName);
 
 				}
 			}

@@ -60,10 +60,10 @@ namespace myBuiltInMethod
 		/// </summary>
 		public object PerformClick(ScriptThread thread, object[] args)
         {
-			ToolStripItem tmp = args[0] as ToolStripItem;
-			if (tmp != null)
+			ToolStripItem stripItem = args[0] as ToolStripItem;
+			if (stripItem != null)
             {
-				tmp.PerformClick();
+				stripItem.PerformClick();
 				return null;
 			}
 			Button btn = args[0] as Button;
